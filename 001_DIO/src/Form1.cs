@@ -139,10 +139,10 @@ namespace DIO
             lstCount.Items.Add(" Output 0x01 to DO-1(Active High) ");
             // Raise and then drop the output, holding each level 10 ms, so the wired-back input
             // sees one pulse.
-            wInitialCode = UniDAQ.Ixud_WriteDO(wBoardNo, 2, 1);
+            wInitialCode = UniDAQ.Ixud_WriteDO(wBoardNo, 0, 1);
             Thread.Sleep(10);
             lstCount.Items.Add(" Output 0x01 to DO-0(Active Low) ");
-            wInitialCode = UniDAQ.Ixud_WriteDO(wBoardNo, 2, 0);
+            wInitialCode = UniDAQ.Ixud_WriteDO(wBoardNo, 0, 0);
             Thread.Sleep(10);
         }
     }
