@@ -2,7 +2,8 @@
 // that have neither. Each simulated board's outputs are wired back to its inputs, each port's
 // output to the same port's input, as each program's wiring note asks. The setting DIO_BOARDS
 // (an environment variable) lists the boards' model names, separated by commas: board N is the
-// Nth name. Without the setting there is no driver.
+// Nth name; a setting with no names, such as a lone comma, is a driver with no boards. Without
+// the setting there is no driver.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -47,7 +48,7 @@ namespace UniDAQ_Ns
             string setting = Environment.GetEnvironmentVariable("DIO_BOARDS");
             if (string.IsNullOrEmpty(setting))
                 return DriverNotFound;
-            string[] names = setting.Split(',');
+            string[] names = setting.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             boards = new Board[names.Length];
             for (int i = 0; i < names.Length; i++)
                 boards[i] = new Board { ModelName = names[i] };

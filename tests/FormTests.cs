@@ -37,15 +37,9 @@ namespace DIO.Tests
             }
         }
 
-        // The forms turn the whole 20-byte name buffer into text; its zero bytes show as nothing.
-        static string Shown(object text)
-        {
-            return text.ToString().Replace("\0", "");
-        }
-
         static string[] Items(ComboBox box)
         {
-            return box.Items.Cast<object>().Select(Shown).ToArray();
+            return box.Items.Cast<string>().ToArray();
         }
 
         static bool ChooseBoard(Form form, int board)
@@ -77,7 +71,7 @@ namespace DIO.Tests
             Form form = Start(program);
             string title = null;
             Ui.Run(form, () => ChooseBoard(form, 1) && (title = form.Text) != null);
-            Assert.Equal("BOARD-B Interrupt +DI Trigger Demo", Shown(title));
+            Assert.Equal("BOARD-B Interrupt +DI Trigger Demo", title);
         }
 
         [Theory, InlineData("001"), InlineData("003")]
@@ -125,18 +119,32 @@ namespace DIO.Tests
             Assert.Equal("2", rearmed);
         }
 
-        [Theory, InlineData("001"), InlineData("002"), InlineData("003")]
-        public void Exit_ClosesTheWindowAndTheDriver(string program)
+        // Armed, 002 closes by its Exit; 001 and 003 keep Exit disabled, so the title bar closes them.
+        [Theory, InlineData("001", false), InlineData("002", false), InlineData("003", false),
+            InlineData("001", true), InlineData("002", true), InlineData("003", true)]
+        public void Exit_ClosesTheWindowAndTheDriver(string program, bool armed)
         {
             Form form = Start(program);
-            Assert.True(Ui.Run(form, () => Ui.Click(form, "btnExit")));
+            Assert.True(Ui.Run(form,
+                () => !armed || program == "002" || ChooseBoard(form, 0),
+                () => !armed || Ui.Click(form, program == "002" ? "cmdActive" : "btnActive"),
+                () =>
+                {
+                    Button exit = Ui.Find<Button>(form, "btnExit");
+                    if (exit.Enabled)
+                        exit.PerformClick();
+                    else
+                        form.Close();
+                    return true;
+                }));
             Assert.NotEqual(0, DriverAnswer(program));
         }
 
-        [Fact]
-        public void Start002_ChoosesTheFirstBoardAndCompareTrigger()
+        // A lone comma is a driver with no boards.
+        [Theory, InlineData("BOARD-A,BOARD-B"), InlineData(",")]
+        public void Start002_ChoosesTheFirstBoardAndCompareTrigger(string setting)
         {
-            Form form = Start("002");
+            Form form = Start("002", setting);
             ComboBox boards = null;
             string[] items = null;
             string board = null, mode = null;
@@ -144,12 +152,13 @@ namespace DIO.Tests
             {
                 boards = Ui.Find<ComboBox>(form, "cbxBoardNo");
                 items = Items(boards);
-                board = Shown(boards.Text);
+                board = boards.Text;
                 mode = Ui.Text(form, "TriggerMode");
                 return true;
             });
-            Assert.Equal(new[] { "BOARD-A", "BOARD-B" }, items);
-            Assert.Equal("BOARD-A", board);
+            string[] names = setting.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(names, items);
+            Assert.Equal(names.FirstOrDefault() ?? "-----Select Board-----", board);
             Assert.Equal("0 : Compare Trigger", mode);
         }
 

@@ -18,7 +18,7 @@ namespace DIO.Tests
         {
             Exception error = null;
             int next = 0, tries = 0;
-            bool closedByTest = false;
+            bool closedByTest = false, closed = false;
             Timer timer = null;
             Action arm = null;
             arm = () =>
@@ -30,8 +30,12 @@ namespace DIO.Tests
                     int i = next++;
                     if (i == steps.Length)
                     {
-                        closedByTest = true;
-                        form.Close();
+                        // Mono can tick inside a closing form's Dispose; a second Close there loses the quit.
+                        if (!closed)
+                        {
+                            closedByTest = true;
+                            form.Close();
+                        }
                         return;
                     }
                     arm();
@@ -54,9 +58,17 @@ namespace DIO.Tests
             };
             System.Threading.ThreadExceptionEventHandler onError = (s, e) => error = error ?? e.Exception;
             MessageBoxesClosed = 0;
+            form.FormClosed += (s, e) => closed = true;
             Application.ThreadException += onError;
             arm();
-            Application.Run(form);
+            // A form closed while a handler's wait loop still spins never ends Run: fail the run instead.
+            System.Threading.TimerCallback hung = _ =>
+            {
+                Console.Error.WriteLine(form.GetType().Assembly.GetName().Name + ": the message loop still runs after 60 s");
+                Environment.Exit(1);
+            };
+            using (new System.Threading.Timer(hung, null, 60000, System.Threading.Timeout.Infinite))
+                Application.Run(form);
             timer.Dispose();
             Application.ThreadException -= onError;
             if (error != null)

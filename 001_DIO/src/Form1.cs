@@ -25,6 +25,7 @@ namespace DIO
         ushort wTotalBoard=0, wInitialCode;
         ushort wBoardNo;
         IntPtr pEvent;
+        bool bCloseAfterStop;
         private void Form1_Load(object sender, EventArgs e)
         {
             byte[] chCardName = new byte[20];
@@ -46,7 +47,7 @@ namespace DIO
                 wInitialCode = UniDAQ.Ixud_GetCardInfo(wIndex,
                 ref sDeviceInfo[wIndex], ref sCardInfo[wIndex], chCardName);
                 // Boards are added in index order, so the list index is the board number.
-                this.cbxSelBoard.Items.Add(Encoding.ASCII.GetString(chCardName));
+                this.cbxSelBoard.Items.Add(Encoding.ASCII.GetString(chCardName).Split('\0')[0]);
             }
         }
 
@@ -72,6 +73,8 @@ namespace DIO
                 if (wInitialCode != 0)  //error
                 {
                     MessageBox.Show("Register APC Error");
+                    btnActive.Text = "&ACTIVE";
+                    btnExit.Enabled = true;
                     return;
                 }
 
@@ -79,21 +82,28 @@ namespace DIO
                 if (wInitialCode != 0)  //error
                 {
                     MessageBox.Show("Install IRQ Error");
+                    btnActive.Text = "&ACTIVE";
+                    btnExit.Enabled = true;
                     return;
                 }
 
+                // The armed board stays chosen until STOP removes its interrupt.
+                cbxSelBoard.Enabled = false;
                 //get event counter
                 while (btnActive.Text == "&STOP")
                 {
                     tbxCount.Text = Convert.ToString(int_count_0);
                     Application.DoEvents();
                 }
+                if (bCloseAfterStop)
+                    Close();
             }
             //stop
             else
             {
                 btnActive.Text = "&ACTIVE";
                 btnExit.Enabled = true;
+                cbxSelBoard.Enabled = true;
 
                 // Teardown reverses the arming order: the interrupt goes first, then its callback.
                 wInitialCode = UniDAQ.Ixud_RemoveIrq(wBoardNo);
@@ -122,6 +132,20 @@ namespace DIO
         {
             UniDAQ.Ixud_DriverClose();
             Close();
+        }
+
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // A close from the title bar while armed disarms as STOP does and waits for the wait loop
+            // to end; the form closes from there, outside DoEvents, and closes the driver as EXIT does.
+            if (btnActive.Text == "&STOP")
+            {
+                e.Cancel = true;
+                btnActive_Click(sender, e);
+                bCloseAfterStop = true;
+                return;
+            }
+            UniDAQ.Ixud_DriverClose();
         }
 
         public void User_Callback_0(uint lParm)

@@ -39,6 +39,7 @@ namespace DIO
         private int wApcCount;
         private int wTriggerMode;
         private int wTrgMode;
+        private bool bCloseAfterStop;
 
         private UniDAQ_Ns.UniDAQ.CallBackFun FuncAddress;
 
@@ -256,13 +257,12 @@ namespace DIO
             }
             else
             {
-                // With zero boards, wTotalBoards - 1 is int -1, so the loop body never runs;
-                // SelectedIndex = 0 below then throws on the empty combo box.
+                // With zero boards, wTotalBoards - 1 is int -1, so the loop body never runs and no
+                // board is selected.
                 for (ushort i = 0; i <= wTotalBoards - 1; i++)
                 {
-                    // szDesc is reused for every board, so a shorter description keeps leftover
-                    // bytes from the previous one and all 20 bytes, trailing zeros included, go
-                    // into the item text.
+                    // szDesc is reused for every board, so only the text before the first zero byte
+                    // is this board's description.
                     wRtn = UniDAQ_Ns.UniDAQ.Ixud_GetCardInfo(i, ref sDevInfo[i], ref sCardInfo[i], szDesc);
                     if (wRtn != 0)
                     {
@@ -270,9 +270,10 @@ namespace DIO
                         // matching board number i.
                         MessageBox.Show("Get Card Information Err");
                     }
-                    cbxBoardNo.Items.Add(Encoding.ASCII.GetString(szDesc));
+                    cbxBoardNo.Items.Add(Encoding.ASCII.GetString(szDesc).Split('\0')[0]);
                 }
-                cbxBoardNo.SelectedIndex = 0;
+                if (wTotalBoards > 0)
+                    cbxBoardNo.SelectedIndex = 0;
                 TriggerMode.SelectedIndex = 0;
                 DOvalue = 0;
             }
@@ -391,6 +392,8 @@ namespace DIO
                 tbxAPCCount.Text = Convert.ToString(wApcCount);
                 Application.DoEvents();
             }
+            if (bCloseAfterStop)
+                Close();
         }
 
         private void btnExit_Click(object sender, EventArgs e)
@@ -401,10 +404,20 @@ namespace DIO
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // While active, the close stops the demo and waits for the wait loop in cmdActive_Click to
+            // end; the form closes from there, outside DoEvents.
+            if (cmdActive.Text == "&STOP")
+            {
+                e.Cancel = true;
+                cmdActive_Click(sender, e);
+                bCloseAfterStop = true;
+                return;
+            }
             // Runs on every close, including after btnExit has already closed the driver.
             wRtn = UniDAQ_Ns.UniDAQ.Ixud_RemoveEventCallback(wBoardNo, 0);
             wRtn = UniDAQ_Ns.UniDAQ.Ixud_RemoveIrq(wBoardNo);
             Timer1.Enabled = false;
+            wRtn = UniDAQ_Ns.UniDAQ.Ixud_DriverClose();
         }
     }
 }

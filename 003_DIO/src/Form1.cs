@@ -34,6 +34,7 @@ namespace DIO
         private System.Windows.Forms.ListBox lstCount;
         private System.Windows.Forms.Button btnTrigger;
         private IntPtr pEvent;
+        private bool bCloseAfterStop;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox tbxCount;
         /// <summary>
@@ -69,7 +70,7 @@ namespace DIO
                 wInitialCode = UniDAQ.Ixud_GetCardInfo(i, ref sDeviceInfo[i], ref sCardInfo[i], szModel); 
                 // Items are added in driver order, so a combo box index equals the board number
                 // used everywhere else.
-                cbxSelBoard.Items.Add(System.Text.Encoding.ASCII.GetString(szModel));
+                cbxSelBoard.Items.Add(System.Text.Encoding.ASCII.GetString(szModel).Split('\0')[0]);
             }
         }
 
@@ -96,6 +97,8 @@ namespace DIO
                 if (wInitialCode != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Register APC Error");
+                    btnActive.Text = "&ACTIVE";
+                    btnExit.Enabled = true;
                     return;
                 }
                 //Install IRQ
@@ -103,8 +106,12 @@ namespace DIO
                 if (wInitialCode != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Install IRQ Error");
+                    btnActive.Text = "&ACTIVE";
+                    btnExit.Enabled = true;
                     return;
                 }
+                // The armed board stays chosen until STOP removes its interrupt.
+                cbxSelBoard.Enabled = false;
                 // This loop keeps the click handler on the stack until the caption changes.
                 // DoEvents lets the STOP click re-enter this method, and that call ends the loop.
                 while (btnActive.Text == "&STOP")
@@ -112,11 +119,14 @@ namespace DIO
                     tbxCount.Text = Convert.ToString(int_count_0);
                     System.Windows.Forms.Application.DoEvents();
                 }
+                if (bCloseAfterStop)
+                    this.Close();
             }
             else
             {
                 btnActive.Text = "&ACTIVE";
                 btnExit.Enabled = true;
+                cbxSelBoard.Enabled = true;
                 wInitialCode = UniDAQ.Ixud_RemoveIrq(wBoardNo);                 //Remove IRQ
                 if (wInitialCode != 0)
                 {
@@ -142,6 +152,20 @@ namespace DIO
         {
             UniDAQ.Ixud_DriverClose();
             this.Close();
+        }
+
+        private void Form1_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        {
+            // A close from the title bar while armed disarms as STOP does and waits for the wait loop
+            // to end; the form closes from there, outside DoEvents, and closes the driver as EXIT does.
+            if (btnActive.Text == "&STOP")
+            {
+                e.Cancel = true;
+                btnActive_Click(sender, e);
+                bCloseAfterStop = true;
+                return;
+            }
+            UniDAQ.Ixud_DriverClose();
         }
 
         public void User_Callback_0(UInt32 lParm)//User defined callback function
@@ -260,6 +284,7 @@ namespace DIO
             this.Controls.Add(this.btnActive);
             this.Name = "Form1";
             this.Text = "UniDAQ DI Interrupt Demo";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
             this.Load += new System.EventHandler(this.Form1_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
