@@ -1,12 +1,8 @@
-#region
-
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-
-#endregion
 
 namespace DIO
 {
