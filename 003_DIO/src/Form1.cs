@@ -93,7 +93,7 @@ namespace DIO
                 /*Initail setup*/
                 wInitialCode = UniDAQ.Ixud_WriteDO(wBoardNo, 0, 0); 
                 //User defined callback function
-                wInitialCode = UniDAQ.Ixud_SetEventCallback(wBoardNo, 13, (ushort)1, out pEvent, FuncAddress, 0);
+                wInitialCode = UniDAQ.Ixud_SetEventCallback(wBoardNo, 13, 1, out pEvent, FuncAddress, 0);
                 if (wInitialCode != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Register APC Error");
@@ -102,7 +102,7 @@ namespace DIO
                     return;
                 }
                 //Install IRQ
-                wInitialCode = UniDAQ.Ixud_InstallIrq(wBoardNo, (ushort)1);
+                wInitialCode = UniDAQ.Ixud_InstallIrq(wBoardNo, 1);
                 if (wInitialCode != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Install IRQ Error");
@@ -133,7 +133,7 @@ namespace DIO
                     System.Windows.Forms.MessageBox.Show("Remove IRQ Error");
                     return;
                 }
-                wInitialCode = UniDAQ.Ixud_RemoveEventCallback(wBoardNo, (ushort)0);              //Remove APC
+                wInitialCode = UniDAQ.Ixud_RemoveEventCallback(wBoardNo, 0);              //Remove APC
                 if (wInitialCode != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Remove APC");
