@@ -33,7 +33,7 @@ namespace DIO
         private uint DOvalue;
         private IntPtr pEvent;
         private int wApcCount;
-        private int wTriggerMode;
+        private int wEventType;
         private int wTrgMode;
         private bool bCloseAfterStop;
 
@@ -342,10 +342,10 @@ namespace DIO
                 wApcCount = 0;
                 // Set before the wait loop below, which runs only while this text reads "&STOP".
                 cmdActive.Text = "&STOP";
-                wTriggerMode = 9;
+                wEventType = 9;
                 // Callback registration comes before Ixud_InstallIrq so an interrupt never fires
                 // with no handler.
-                wRtn = UniDAQ_Ns.UniDAQ.Ixud_SetEventCallback(wBoardNo, (ushort) wTriggerMode, 1, out pEvent, FuncAddress,
+                wRtn = UniDAQ_Ns.UniDAQ.Ixud_SetEventCallback(wBoardNo, (ushort) wEventType, 1, out pEvent, FuncAddress,
                     0);
                 if (wRtn != 0)
                 {
